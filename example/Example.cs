@@ -24,7 +24,6 @@ public static class Example
         GameObject enemyRoot = new GameObject("Zombie");
         enemyRoot.tag = "Enemy";
         Enemy enemy = enemyRoot.AddComponent<Enemy>();
-        enemyRoot.transform.position = new Vector3(0, 0, 6);
         GameObject enemyBody = new GameObject("Body");
         enemyBody.transform.parent = enemyRoot.transform;
         Material material = new Material();
@@ -68,11 +67,12 @@ public static class Example
         GameObject label = new GameObject("Label");
         label.transform.parent = restart.transform;
         Console.WriteLine("Game over, gazing at the Restart button for 3 s (gazeWaitTime " + pointer.gazeWaitTime + " s):");
-        pointer.OnPointerEnter(label, new Vector3(0, 1.5f, 2), new Ray(), true);
+        Vector3 buttonHit = new Vector3(0, 1.5f, 2);
+        pointer.OnPointerEnter(label, buttonHit, new Ray(), true);
         for (int frame = 0; frame < 12; frame++)
         {
             Time.realtimeSinceStartup += Time.deltaTime;
-            pointer.OnPointerHover(label, new Vector3(0, 1.5f, 2), new Ray(), true);
+            pointer.OnPointerHover(label, buttonHit, new Ray(), true);
         }
     }
 
