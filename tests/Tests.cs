@@ -130,6 +130,9 @@ public class Tests
     {
         int clicks = 0;
         MenuButton(out GameObject label).onClick.AddListener(() => clicks++);
+        GameObject floor = new GameObject("Floor");
+        pointer.OnPointerEnter(floor, hit, new Ray(), true);
+        Hover(floor, 0);
 
         pointer.OnPointerEnter(label, hit, new Ray(), true);
         Hover(label, 0.5f);

@@ -78,7 +78,7 @@ public class GvrReticlePointerImpl : GvrBasePointer
 		if ((GameManager.gameState == Enums.GameState.gameOver || GameManager.gameState == Enums.GameState.missionCompleted) && targetObject != null) {
 			// The Button is looked up on the parent, so the collider that gets hit must be a child
 			// of the button object.
-			if (targetObject.transform.parent.gameObject.GetComponent<Button> () != null) {
+			if (targetObject.transform.parent != null && targetObject.transform.parent.gameObject.GetComponent<Button> () != null) {
 				SetPointerTarget(intersectionPosition, isInteractive);
 				// Starts the dwell timer for menu buttons. realtimeSinceStartup is unaffected by
 				// Time.timeScale, so dwell still counts while the game is paused.
@@ -101,7 +101,7 @@ public class GvrReticlePointerImpl : GvrBasePointer
         Ray intersectionRay, bool isInteractive)
     {		
 			if ((GameManager.gameState == Enums.GameState.gameOver || GameManager.gameState == Enums.GameState.missionCompleted) && targetObject != null) {
-				if (targetObject.transform.parent.gameObject.GetComponent<Button> () != null) {
+				if (targetObject.transform.parent != null && targetObject.transform.parent.gameObject.GetComponent<Button> () != null) {
 					
 					SetPointerTarget (intersectionPosition, isInteractive);
 
